@@ -1,0 +1,13 @@
+using System.Windows.Forms;
+
+namespace Mosques
+{
+    public class MyDataGridView:DataGridView
+    {
+        bool mIsAutoComplete;
+        public MyDataGridView():base()
+        {
+            this.DoubleBuffered = true;
+        }
+    }
+}

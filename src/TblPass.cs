@@ -1,0 +1,27 @@
+namespace Mosques
+{
+    using System.Data.OleDb;
+    using System.Windows.Forms;
+
+    public class TblPass
+    {
+        //--------------------------------------------------------------------
+        /// <summary>
+        /// Returns true if the given pass is in the database.</summary>
+        public static bool IsPassValid(string pPass)
+        {
+            // Create the SQL code string.
+            string sqlCode = "SELECT TOP 1 [Qu] FROM [tblPass] WHERE [Qu] = @Qu";
+
+            // Create the command.
+            OleDbCommand oleDbCommand =
+                MyDbConnection.CreateCommandForSql(sqlCode);
+
+            // Add the parameters;
+            oleDbCommand.Parameters.AddWithValue("@Qu", pPass);
+
+            // Execute and evaluate the return.
+            return oleDbCommand.ExecuteReader().HasRows;
+        }
+    }
+}
