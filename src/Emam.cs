@@ -449,10 +449,10 @@ namespace Mosques
 
             string strSQL = "SELECT tbl_Emam.[id_e] , tbl_Emam.[E_name],tbl_Emam.[fea_e] ,tbl_Emam.[No-dis] ,tbl_Emam.[mhfd] , tbl_Emam.[mntk] FROM tbl_Emam WHERE (tbl_Emam.[No-dis] = False) AND (tbl_Emam.[mntk]  = @mntk )  AND NOT EXISTS (SELECT ID FROM TblEmamPrevent WHERE (TblEmamPrevent.EmamID = tbl_Emam.[id_e]) AND (TblEmamPrevent.MonthID = @MonthID ) AND (TblEmamPrevent.IsAllMonth=True)) ORDER BY [id_e] "; 
             OleDbCommand cmd = MyDbConnection.CreateCommandForSql(strSQL);
-            // OleDb binds parameters by position, not name, so @MonthID must be added first to
-            // match its later placeholder in the SQL, after @mntk.
-            cmd.Parameters.AddWithValue("@MonthID", pMonth);
+            // OleDb binds parameters by position, not name, so they are added in the SQL's order:
+            // @mntk, then @MonthID.
             cmd.Parameters.AddWithValue("@mntk", pMnatekaID);
+            cmd.Parameters.AddWithValue("@MonthID", pMonth);
             OleDbDataReader dataReader = cmd.ExecuteReader();
             List<Emam> itemList = GetListFromReader(dataReader);
             return itemList;
@@ -513,7 +513,7 @@ namespace Mosques
                 if (item.IsAllYear)
                 {
                     this.fixPriority = 0;
-                    break;
+                    return;
                 }
                 else
                 {
@@ -523,8 +523,6 @@ namespace Mosques
                     }
                 }
             }
-            // An all-month fix seen before an all-year one in the list still yields 10, because
-            // the counter is checked after the break.
             if (monthsCounter > 0)
             {
                 this.fixPriority = 10;
