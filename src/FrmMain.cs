@@ -137,7 +137,8 @@ namespace Mosques
             grdDist.Rows.Clear();
             foreach (DistItem item in mainDist.distItemList)
             {
-                int rowIndex = grdDist.Rows.Add(item.emamID, item.emamName, item.emam.fea_e,
+                // The grade goes in as text, so a typed value reaches CellValidating unparsed.
+                int rowIndex = grdDist.Rows.Add(item.emamID, item.emamName, item.emam.fea_e.ToString(),
                     GetMsajedName(item.msajed1), GetMsajedName(item.msajed2), GetMsajedName(item.msajed3),
                     GetMsajedName(item.msajed4), GetMsajedName(item.msajed5), item.numOfEmpty, item.hasRepeat);
                 grdDist.Rows[rowIndex].Tag = item;
@@ -168,12 +169,13 @@ namespace Mosques
         }
 
         /// <summary>
-        /// A whole number typed in the grade cell becomes the preacher's grade and is saved;
+        /// A changed grade cell holding a whole number becomes the preacher's grade and is saved;
         /// anything else is refused and the cell stays in edit.
         /// </summary>
         private void grdDist_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
         {
-            if (e.ColumnIndex != colFea.Index || !grdDist.IsCurrentCellDirty)
+            if (e.ColumnIndex != colFea.Index ||
+                Convert.ToString(e.FormattedValue) == Convert.ToString(grdDist[e.ColumnIndex, e.RowIndex].Value))
             {
                 return;
             }
