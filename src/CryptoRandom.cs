@@ -23,16 +23,15 @@ namespace Mosques
         {// Warning: faster implementations are available using bit fiddling
           byte[] buf=new byte[4]  ;
           r.GetBytes(buf);
-          // Divides by UInt32.MaxValue, so the result lies in 0..1 inclusive: an all-ones read
-          // gives exactly 1.0.
-          return BitConverter.ToUInt32(buf,0) / (double)UInt32.MaxValue;
+          // Divides by 2^32, so the result lies in 0 up to but not including 1.
+          return BitConverter.ToUInt32(buf,0) / ((double)UInt32.MaxValue + 1);
         }
         public int Next(int minValue, int maxValue)
         {
          if (minValue == maxValue) maxValue = minValue+1 ;
-         // Scales by (max - min - 1) and rounds, so results span min..max-1; e.g. Next(0,5) gives
-         // 0..4, with 0 and 4 half as likely as the rest.
-         return (int)Math.Round( NextDouble() * (maxValue - minValue - 1) ) + minValue;
+         // Scales by (max - min) and truncates, so results span min..max-1, each equally likely;
+         // e.g. Next(0,5) gives 0..4.
+         return (int)( NextDouble() * (maxValue - minValue) ) + minValue;
         }
         public int Next()
         {
@@ -47,8 +46,7 @@ namespace Mosques
         // https://objectmix.com/dotnet/581809-crypto-randomnumbergenerator-get-nonzerobytes.html
         public override void GetNonZeroBytes(byte[] data)
         {  
-            // Fills with GetBytes, so zero bytes can still appear in the output.
-            r.GetBytes(data);   
+            r.GetNonZeroBytes(data);   
                 
         }
 

@@ -442,6 +442,7 @@ namespace Mosques
             
             OleDbDataReader dataReader = cmd.ExecuteReader();
             List<Emam> itemList = GetListFromReader(dataReader);
+            dataReader.Close();
             return itemList;
         }
         public static List<Emam> GetAllByMnatekaID(int pMonth, int pMnatekaID)
@@ -455,6 +456,7 @@ namespace Mosques
             cmd.Parameters.AddWithValue("@MonthID", pMonth);
             OleDbDataReader dataReader = cmd.ExecuteReader();
             List<Emam> itemList = GetListFromReader(dataReader);
+            dataReader.Close();
             return itemList;
         }
 

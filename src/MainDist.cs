@@ -104,14 +104,16 @@ namespace Mosques
             for (int w = 1; w <= WeeksNum; w++)
             {
                 fixedEmamListByWeek = FilterFixedEmamListByWeek(w);
-                // The list is sorted by ascending fixPriority and then walked from the end, so
-                // preachers with the highest fixPriority are placed first.
+                // The list is sorted by descending fixPriority and then walked from the end, so
+                // preachers with the lowest fixPriority, the highest priority, are placed first.
                 SortFixedEmamListByFixPriority_ReverseOrder();
                 for (int i = fixedEmamListByWeek.Count - 1; i >= 0; i--)
                 {
                     Emam em = fixedEmamListByWeek[i];
                     Msajed ms = GetMsajedForFixedEmam(em);
-                    if (ms != null)
+                    // A place that a preacher placed earlier already took this week is no longer
+                    // in the pool, and this preacher is left to the search.
+                    if (ms != null && avail_msajed_list_arr[w - 1].Contains(ms))
                     {
                         PutMsajedIDInDistItem_Week(em.distItem, w, ms.id_m);
                         // Removing the place from the pool keeps the search from giving a fixed
@@ -303,7 +305,7 @@ namespace Mosques
                 swap = false;
                 for (var i = 0; i < fixedEmamListByWeek.Count - 1; i++)
                 {
-                    if (fixedEmamListByWeek[i].fixPriority > fixedEmamListByWeek[i + 1].fixPriority)
+                    if (fixedEmamListByWeek[i].fixPriority < fixedEmamListByWeek[i + 1].fixPriority)
                     {
                         var temp = fixedEmamListByWeek[i];
                         fixedEmamListByWeek[i] = fixedEmamListByWeek[i + 1];
@@ -564,6 +566,7 @@ namespace Mosques
             if (row > this.bestRow)
             {
                 this.bestRow = row;
+                this.bestCol = column;
                 storeNeeded = true;
                 Console.WriteLine(row + " / " + rows + "  --->>>");
                 
@@ -887,8 +890,9 @@ namespace Mosques
         /// For each row with many gaps, this looks for one row with fewer gaps that shares the same
         /// area (when IsRestrictMohafadat is set) and the same fea_e (when IsRestrictFea is set).
         /// In one week the first row is empty and not fixed, while the other holds a real place the
-        /// first row does not already have. The two cells are swapped and the receiving row is
-        /// dropped from the list, so each donor gives at most one place per call.
+        /// first row does not already have and is not barred from. The two cells are swapped and
+        /// the receiving row is dropped from the list, so each donor gives at most one place per
+        /// call.
         /// </summary>
         private void SwapOneMsajedFromItemLists(List<DistItem> itemListTwo, List<DistItem> itemListZero)
         {
@@ -916,10 +920,11 @@ namespace Mosques
                                         if (msajedIDTwo <= 0 && msajedIDTwo != Msajed.PREVENT_DIST_MSAJED_ID && !diTwo.emam.emamMsajedFix_arr[i - 1])
                                         {
                                             var msajedIdZero = diZero.GetMsajedIDByWeek(i);
-                                            // The donor's place must be real, not fixed, and not
+                                            // The donor's place must be real, not fixed, not
                                             // already in the receiver's row, so the swap never
-                                            // repeats a place within a row.
-                                            if (msajedIdZero != 0 && msajedIdZero != Msajed.PREVENT_DIST_MSAJED_ID && !diZero.emam.emamMsajedFix_arr[i - 1] && !diTwo.IsContainMsajedID(msajedIdZero))
+                                            // repeats a place within a row, and not barred for the
+                                            // receiver that week.
+                                            if (msajedIdZero > 0 && msajedIdZero != Msajed.PREVENT_DIST_MSAJED_ID && !diZero.emam.emamMsajedFix_arr[i - 1] && !diTwo.IsContainMsajedID(msajedIdZero) && !diTwo.emam.IsEmamPrevented_from_Msajed_InTime(msajedIdZero, Month, i))
                                             {
                                                 diTwo.SetMsajedValueByWeek(msajedIdZero, i);
                                                 diZero.SetMsajedValueByWeek(msajedIDTwo, i);
@@ -1587,7 +1592,7 @@ namespace Mosques
                         }
                     }
                 }
-                return true;
+                return false;
             }
             if (rowIndex < this.distItemList.Count - 1 ||
                     rowIndex == this.distItemList.Count - 1 && week < this.WeeksNum)

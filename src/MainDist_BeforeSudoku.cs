@@ -69,17 +69,17 @@ namespace Mosques {
       this.fixedEmamList = this.GetEmamListWithFixed();
       for (int week = 1; week <= this.WeeksNum; week++) {
         this.fixedEmamListByWeek = this.FilterFixedEmamListByWeek(week);
-        // Sorting ascending and then walking the list from the end means the highest fixPriority
-        // is placed first within each week.
+        // Sorting descending and then walking the list from the end means the lowest fixPriority,
+        // the highest priority, is placed first within each week.
         this.SortFixedEmamListByFixPriority_ReverseOrder();
         
         for (int i = this.fixedEmamListByWeek.Count - 1; i >= 0 ; i--) {
           Emam emam = this.fixedEmamListByWeek[i];
-          // Takes the first fix entry whose mosque id exists in msajedDict. If none exists, the
-          // cell stays untouched.
+          // Takes the first fix entry whose mosque id exists in msajedDict. If none exists, or an
+          // Emam placed earlier already holds it this week, the cell stays untouched.
           Msajed msajed = this.GetMsajedForFixedEmam(emam);
 
-          if (msajed != null) {
+          if (msajed != null && this.IsMsajedValidInWeek_Vertically(msajed.id_m, week)) {
             this.PutMsajedIDInDistItem_Week(emam.distItem, week, msajed.id_m);
           }
         }
@@ -233,7 +233,7 @@ namespace Mosques {
       while (flag) {
         flag = false;
         for (i = 0; i < this.fixedEmamListByWeek.Count - 1; i++) {
-          if (this.fixedEmamListByWeek[i].fixPriority > this.fixedEmamListByWeek[i + 1].fixPriority) {
+          if (this.fixedEmamListByWeek[i].fixPriority < this.fixedEmamListByWeek[i + 1].fixPriority) {
             Emam temp = this.fixedEmamListByWeek[i];
             this.fixedEmamListByWeek[i] = this.fixedEmamListByWeek[i + 1];
             this.fixedEmamListByWeek[i + 1] = temp;
@@ -1114,8 +1114,14 @@ namespace Mosques {
             }
           }          
         }
-        // Reached when every candidate was already taken this week. The cell stays 0 and true is
-        // returned.
+        // Reached when every candidate was already taken this week. The cell stays 0, as when
+        // there is no candidate, and the walk moves on.
+        if (rowIndex < this.distItemList.Count - 1 || (rowIndex == this.distItemList.Count - 1 && week < this.WeeksNum)) {
+          int nexRowIndex = 0;
+          int nextWeek = 0;
+          this.GetNextValue(rowIndex, week, ref nexRowIndex, ref nextWeek);
+          return this.TryDistribute(nexRowIndex, nextWeek);
+        }
         return true;
       }
       else {

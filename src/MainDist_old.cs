@@ -75,9 +75,10 @@ namespace Mosques
             for (int i = 1; i <= WeeksNum; i++)
             {
                 fixedEmamListByWeek = FilterFixedEmamListByWeek(i);
-                // The list is sorted ascending by priority and then walked backwards, so the
-                // highest priority is applied first. That matters when fixed assignments for the
-                // same week compete.
+                // The list is sorted descending by fixPriority and then walked backwards, so the
+                // lowest fixPriority, the highest priority, is applied first. That matters when
+                // fixed assignments for the same week compete: a place already taken that week is
+                // left to its first holder.
                 SortFixedEmamListByFixPriority_ReverseOrder();
 
                 for (int p = fixedEmamListByWeek.Count - 1; p >= 0; p--)
@@ -85,7 +86,7 @@ namespace Mosques
                     Emam em = fixedEmamListByWeek[p];
 
                     Msajed m = GetMsajedForFixedEmam(em);
-                    if (m != null)
+                    if (m != null && IsMsajedValidInWeek_Vertically(m.id_m, i))
                     {
                         PutMsajedIDInDistItem_Week(em.distItem, i, m.id_m);
                     }
@@ -303,7 +304,7 @@ namespace Mosques
                 swapped = false;
                 for (i = 0; i < fixedEmamListByWeek.Count - 1; i++)
                 {
-                    if (fixedEmamListByWeek[i].fixPriority > fixedEmamListByWeek[i + 1].fixPriority)
+                    if (fixedEmamListByWeek[i].fixPriority < fixedEmamListByWeek[i + 1].fixPriority)
                     {
                         Emam temp = fixedEmamListByWeek[i];
                         fixedEmamListByWeek[i] = fixedEmamListByWeek[i + 1];
@@ -585,7 +586,7 @@ namespace Mosques
             // The deepest point reached so far is tracked as row first, then column within that
             // row. Each time it advances, the grid is snapshotted so a failed or stopped search
             // can fall back to the furthest partial fill.
-            if (row > bestRow) { bestRow = row; should_save = true; Console.WriteLine( row + " / " + rows + "  --->>>"); }
+            if (row > bestRow) { bestRow = row; bestCol = column; should_save = true; Console.WriteLine( row + " / " + rows + "  --->>>"); }
             else if (row == bestRow && column > bestCol) { bestCol = column; should_save = true; }
             if (should_save)
             {
@@ -770,9 +771,7 @@ namespace Mosques
                     // Preachers who are blocked in a week already take up a row without a place,
                     // so fewer fillers are needed. For example, with 50 preachers and 40 places,
                     // extra_num is 10. If the fewest blocked in any week is 3, then 7 fillers are
-                    // created. For a week with 5 blocked, the budget is 7 - 5 = 2.
-                    extra_num -= minPreventCountPerCol;
-
+                    // created. For a week with 5 blocked, the budget is 10 - 5 = 5.
                     num_of_allowed_fake_per_col_arr = new int[WeeksNum];
                     for (int i = 0; i < WeeksNum; i++)
                     {
@@ -780,6 +779,8 @@ namespace Mosques
                         // as no filler allowed.
                         num_of_allowed_fake_per_col_arr[i] = extra_num - prevent_count_arr[i];
                     }
+
+                    extra_num -= minPreventCountPerCol;
                 }
 
                 for (int i = 0; i < extra_num; i++)
@@ -921,8 +922,9 @@ namespace Mosques
          /// itemListTwo holds the rows with more empty weeks and itemListZero holds those with
          /// fewer. A swap needs an empty, non-blocked, non-fixed week in the first row, and a
          /// filled, non-blocked, non-fixed week in the second row. The second row's place must also
-         /// not already be in the first row. Each row with fewer empties gives up at most one week,
-         /// because it is removed from the list after a swap.
+         /// be real, not already be in the first row, and not barred for the first row's preacher
+         /// that week. Each row with fewer empties gives up at most one week, because it is removed
+         /// from the list after a swap.
          /// </summary>
          private void SwapOneMsajedFromItemLists(List<DistItem> itemListTwo, List<DistItem> itemListZero)
         {
@@ -956,10 +958,11 @@ namespace Mosques
                                         {
                                             int vl0 = item0.GetMsajedIDByWeek(week);
                                             if (
-                                                vl0 !=0 && 
+                                                vl0 > 0 && 
                                                 vl0 != Msajed.PREVENT_DIST_MSAJED_ID &&
                                                 item0.emam.emamMsajedFix_arr[week - 1] == false &&
-                                                item1.IsContainMsajedID(vl0) == false
+                                                item1.IsContainMsajedID(vl0) == false &&
+                                                item1.emam.IsEmamPrevented_from_Msajed_InTime(vl0, Month, week) == false
                                                 )
                                             {
                                                 item1.SetMsajedValueByWeek(vl0, week);

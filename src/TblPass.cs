@@ -20,8 +20,11 @@ namespace Mosques
             // Add the parameters;
             oleDbCommand.Parameters.AddWithValue("@Qu", pPass);
 
-            // Execute and evaluate the return.
-            return oleDbCommand.ExecuteReader().HasRows;
+            // Execute, evaluate and close the reader.
+            OleDbDataReader oleDbDataReader = oleDbCommand.ExecuteReader();
+            bool isValid = oleDbDataReader.HasRows;
+            oleDbDataReader.Close();
+            return isValid;
         }
     }
 }

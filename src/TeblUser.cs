@@ -6,7 +6,10 @@ namespace Mosques {
             string SQL  = "SELECT TOP 1 [Passwd] FROM [TeblUser] WHERE (CanUpdate=True)AND([Passwd] = @Passwd)";
             OleDbCommand Cmd = MyDbConnection.CreateCommandForSql(SQL);
             Cmd.Parameters.AddWithValue("@Passwd",pPass);
-            return Cmd.ExecuteReader().HasRows;
+            OleDbDataReader Reader = Cmd.ExecuteReader();
+            bool IsValid = Reader.HasRows;
+            Reader.Close();
+            return IsValid;
         }
     }
 }

@@ -115,6 +115,11 @@ namespace System.Data.OleDb
         {
             return reader.Read();
         }
+
+        public void Close()
+        {
+            reader.Close();
+        }
     }
 
     public class OleDbDataAdapter

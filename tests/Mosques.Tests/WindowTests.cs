@@ -122,6 +122,54 @@ namespace Mosques.Tests
             Assert.Equal("aa", row.Cells["colEmamName"].Value);
         }
 
+        /// <summary>
+        /// Preacher 4's whole-month fix (priority 10) to mosque 4 outranks preacher 3's week-1 fix
+        /// (priority 100) to it; preacher 3 is left to the search that week.
+        /// </summary>
+        [Fact]
+        public void AFixedMosqueGoesOnlyToTheHigherPriorityPreacher()
+        {
+            AddMonthData();
+            TestDb.AddEmamMasjed("TblEmamMasjedFix", 2, 4, 4, Month, false, true);
+
+            ShowAndRun(4);
+
+            List<DistItem> items = GridItems();
+            Assert.Equal(new[] { 4, 4, 4, 4 }, Enumerable.Range(1, 4).Select(items[3].GetMsajedIDByWeek));
+            Assert.NotEqual(4, items[2].masjedIDInW1);
+            Assert.True(items[2].masjedIDInW1 > 0);
+        }
+
+        /// <summary>
+        /// Preacher 1, away in weeks 1 and 2 and barred from mosques 2 to 4, can only hold mosque 1
+        /// and the fake place in weeks 3 and 4, so he has the most empty weeks; the fairness pass
+        /// may not hand him a barred mosque.
+        /// </summary>
+        [Fact]
+        public void TheFairnessPassGivesNoPreacherAMosqueHeIsBarredFrom()
+        {
+            for (int id = 1; id <= 5; id++)
+            {
+                TestDb.AddEmam(id, "e" + id, 1, 1, 1);
+            }
+            for (int id = 1; id <= 4; id++)
+            {
+                TestDb.AddMsajed(id, "s" + id, 1, 1, 1);
+            }
+            for (int id = 2; id <= 4; id++)
+            {
+                TestDb.AddEmamMasjed("TblEmamMasjedPrevent", id, 1, id, 7, true, false);
+            }
+            TestDb.AddEmamPrevent(1, 1, Month, false, 1, 2);
+
+            ShowAndRun(4);
+
+            List<DistItem> items = GridItems();
+            AssertNoRepeats(items, 4);
+            Assert.Equal(3, items[0].numOfEmpty);
+            Assert.All(new[] { 2, 3, 4 }, id => Assert.False(items[0].IsContainMsajedID(id)));
+        }
+
         [Fact]
         public void MorePreachersThanMosquesLeavesEmptyWeeks()
         {
