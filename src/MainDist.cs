@@ -924,7 +924,7 @@ namespace Mosques
                                             // already in the receiver's row, so the swap never
                                             // repeats a place within a row, and not barred for the
                                             // receiver that week.
-                                            if (msajedIdZero > 0 && msajedIdZero != Msajed.PREVENT_DIST_MSAJED_ID && !diZero.emam.emamMsajedFix_arr[i - 1] && !diTwo.IsContainMsajedID(msajedIdZero) && !diTwo.emam.IsEmamPrevented_from_Msajed_InTime(msajedIdZero, Month, i))
+                                            if (msajedIdZero > 0 && !diZero.emam.emamMsajedFix_arr[i - 1] && !diTwo.IsContainMsajedID(msajedIdZero) && !diTwo.emam.IsEmamPrevented_from_Msajed_InTime(msajedIdZero, Month, i))
                                             {
                                                 diTwo.SetMsajedValueByWeek(msajedIdZero, i);
                                                 diZero.SetMsajedValueByWeek(msajedIDTwo, i);

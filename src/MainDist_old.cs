@@ -959,7 +959,6 @@ namespace Mosques
                                             int vl0 = item0.GetMsajedIDByWeek(week);
                                             if (
                                                 vl0 > 0 && 
-                                                vl0 != Msajed.PREVENT_DIST_MSAJED_ID &&
                                                 item0.emam.emamMsajedFix_arr[week - 1] == false &&
                                                 item1.IsContainMsajedID(vl0) == false &&
                                                 item1.emam.IsEmamPrevented_from_Msajed_InTime(vl0, Month, week) == false
