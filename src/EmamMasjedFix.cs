@@ -38,20 +38,20 @@ namespace Mosques
           List<EmamMasjedFix> retList = new List<EmamMasjedFix>(dataTable.Rows.Count);
           foreach (DataRow dataRow in dataTable.Rows)
           {
-              EmamMasjedFix oSurah = new EmamMasjedFix();
-              oSurah.ID = (int)dataRow["ID"];
-              oSurah.EmamID = (int)dataRow["EmamID"];
-              oSurah.MasjedID = (int)dataRow["MasjedID"];
-              oSurah.MonthID = (int)dataRow["MonthID"];
-              oSurah.IsAllYear = (bool)dataRow["IsAllYear"];
-              oSurah.IsAllMonth = (bool)dataRow["IsAllMonth"];
-              oSurah.Week1 = (bool)dataRow["Week1"];
-              oSurah.Week2 = (bool)dataRow["Week2"];
-              oSurah.Week3 = (bool)dataRow["Week3"];
-              oSurah.Week4 = (bool)dataRow["Week4"];
-              oSurah.Week5 = (bool)dataRow["Week5"];
+              EmamMasjedFix item = new EmamMasjedFix();
+              item.ID = (int)dataRow["ID"];
+              item.EmamID = (int)dataRow["EmamID"];
+              item.MasjedID = (int)dataRow["MasjedID"];
+              item.MonthID = (int)dataRow["MonthID"];
+              item.IsAllYear = (bool)dataRow["IsAllYear"];
+              item.IsAllMonth = (bool)dataRow["IsAllMonth"];
+              item.Week1 = (bool)dataRow["Week1"];
+              item.Week2 = (bool)dataRow["Week2"];
+              item.Week3 = (bool)dataRow["Week3"];
+              item.Week4 = (bool)dataRow["Week4"];
+              item.Week5 = (bool)dataRow["Week5"];
 
-              retList.Add(oSurah);
+              retList.Add(item);
           }
 
           return retList;

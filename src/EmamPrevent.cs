@@ -34,21 +34,21 @@ namespace Mosques
           List<EmamPrevent> retList = new List<EmamPrevent>(dataTable.Rows.Count);
           foreach (DataRow dataRow in dataTable.Rows)
           {
-              EmamPrevent oSurah = new EmamPrevent();
-              oSurah.ID = (int)dataRow["ID"];
-              oSurah.EmamID = (int)dataRow["EmamID"];
-              oSurah.MonthID= (int)dataRow["MonthID"];
+              EmamPrevent item = new EmamPrevent();
+              item.ID = (int)dataRow["ID"];
+              item.EmamID = (int)dataRow["EmamID"];
+              item.MonthID= (int)dataRow["MonthID"];
               // The bool casts need non-null columns; a DBNull value would throw here.
-              oSurah.IsAllMonth = (bool)dataRow["IsAllMonth"];
+              item.IsAllMonth = (bool)dataRow["IsAllMonth"];
               // Week1 to Week5 mark which weeks of the month the preacher is unavailable;
               // IsAllMonth is read separately.
-              oSurah.Week1 = (bool)dataRow["Week1"];
-              oSurah.Week2 = (bool)dataRow["Week2"];
-              oSurah.Week3 = (bool)dataRow["Week3"];
-              oSurah.Week4 = (bool)dataRow["Week4"];
-              oSurah.Week5 = (bool)dataRow["Week5"];
+              item.Week1 = (bool)dataRow["Week1"];
+              item.Week2 = (bool)dataRow["Week2"];
+              item.Week3 = (bool)dataRow["Week3"];
+              item.Week4 = (bool)dataRow["Week4"];
+              item.Week5 = (bool)dataRow["Week5"];
 
-              retList.Add(oSurah);
+              retList.Add(item);
           }
 
           return retList;

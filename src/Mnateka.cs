@@ -30,14 +30,14 @@ namespace Mosques
             
             foreach (DataRow dataRow in dataTable.Rows)
             {
-                Mnateka oSurah = new Mnateka();
-                oSurah.mn_id = (int)dataRow["mn_id"];
+                Mnateka item = new Mnateka();
+                item.mn_id = (int)dataRow["mn_id"];
                 // A null mh_id becomes -1, so a region with no province stays distinguishable from
                 // any stored id.
-                oSurah.mh_id = (Convert.IsDBNull(dataRow["mh_id"]))? -1 : (int)dataRow["mh_id"];
-                oSurah.mnteka = (string)dataRow["mnteka"];
+                item.mh_id = (Convert.IsDBNull(dataRow["mh_id"]))? -1 : (int)dataRow["mh_id"];
+                item.mnteka = (string)dataRow["mnteka"];
 
-                retList.Add(oSurah);
+                retList.Add(item);
             }
 
             return retList;
