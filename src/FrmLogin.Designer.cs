@@ -76,7 +76,7 @@ namespace Mosques
             this.Name = "FrmLogin";
             this.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-            this.Activated += new System.EventHandler(this.FrmInputBox_Activated);
+            this.Activated += new System.EventHandler(this.FrmLogin_Activated);
             this.ResumeLayout(false);
             this.PerformLayout();
 

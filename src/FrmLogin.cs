@@ -44,7 +44,7 @@ namespace Mosques
         /// Runs on every activation, so focus returns to the password box whenever the dialog
         /// regains focus.
         /// </summary>
-        private void FrmInputBox_Activated(object sender, EventArgs e)
+        private void FrmLogin_Activated(object sender, EventArgs e)
         {
             txtPassword.Focus();
         }
