@@ -38,7 +38,7 @@ namespace Mosques
        private void ShuffleRandArr()
        {
            Console.WriteLine("Shuffle Rows ....");
-           CryptoRandom uu = new CryptoRandom();
+           CryptoRandom rand = new CryptoRandom();
 
            var n = randArr.Length;
            // Fisher-Yates shuffle: k is drawn from 0..n inclusive, so every permutation is
@@ -47,7 +47,7 @@ namespace Mosques
            {
                n--;
 
-               int k = uu.Next(n + 1);
+               int k = rand.Next(n + 1);
 
                var value = randArr[k];
                randArr[k] = randArr[n];
