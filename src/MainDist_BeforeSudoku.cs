@@ -1,7 +1,6 @@
 namespace Mosques {
   using System;
   using System.Collections.Generic;
-  using System.Security.Cryptography;
 
   /// <summary>
   /// Builds one month's schedule: one DistItem row per Emam, one mosque id per week column. A
@@ -143,16 +142,16 @@ namespace Mosques {
     /// </summary>
     private void SortMsajedListByMohafada_Fea_Value(List<Msajed> list) {
       int i;
-      bool flag = true;
-      while (flag) {
-        flag = false;
+      bool swapped = true;
+      while (swapped) {
+        swapped = false;
         for (i = 0; i < list.Count - 1; i++) {
           if (list[i].Mohafada_Fea_Value < list[i + 1].Mohafada_Fea_Value) {
             Msajed temp = list[i];
             list[i] = list[i + 1];
             list[i + 1] = temp;
 
-            flag = true;
+            swapped = true;
           }
         }
       }     
@@ -160,16 +159,16 @@ namespace Mosques {
 
     public void SortDistItemListForViewByEmamID() {
       int i;
-      bool flag = true;
-      while (flag) {
-        flag = false;
+      bool swapped = true;
+      while (swapped) {
+        swapped = false;
         for (i = 0; i < this.distItemList.Count - 1; i++) {
           if (this.distItemList[i].emamID > this.distItemList[i + 1].emamID) {
             DistItem temp = this.distItemList[i];
             this.distItemList[i] = this.distItemList[i + 1];
             this.distItemList[i + 1] = temp;
 
-            flag = true;
+            swapped = true;
           }
         }
       }
@@ -177,16 +176,16 @@ namespace Mosques {
 
     public void SortDistItemListForViewByEmamName() {
       int i;
-      bool flag = true;
-      while (flag) {
-        flag = false;
+      bool swapped = true;
+      while (swapped) {
+        swapped = false;
         for (i = 0; i < this.distItemList.Count - 1; i++) {
           if (this.distItemList[i].emamName.CompareTo(this.distItemList[i + 1].emamName) > 0) {
             DistItem temp = this.distItemList[i];
             this.distItemList[i] = this.distItemList[i + 1];
             this.distItemList[i + 1] = temp;
 
-            flag = true;
+            swapped = true;
           }
         }
       }
@@ -194,16 +193,16 @@ namespace Mosques {
 
     public void SortDistItemListForViewByEmpty() {
       int i;
-      bool flag = true;
-      while (flag) {
-        flag = false;
+      bool swapped = true;
+      while (swapped) {
+        swapped = false;
         for (i = 0; i < this.distItemList.Count - 1; i++) {
           if (this.distItemList[i].numOfEmpty < this.distItemList[i + 1].numOfEmpty) {
             DistItem temp = this.distItemList[i];
             this.distItemList[i] = this.distItemList[i + 1];
             this.distItemList[i + 1] = temp;
 
-            flag = true;
+            swapped = true;
           }
         }
       }
@@ -211,9 +210,9 @@ namespace Mosques {
 
     private void SortDistItemListBy_EmamPrevent_MasajedPrevent_Count() {
       int i;
-      bool flag = true;
-      while (flag) {
-        flag = false;
+      bool swapped = true;
+      while (swapped) {
+        swapped = false;
         for (i = 0; i < this.distItemList.Count - 1; i++) {
           if (this.distItemList[i].emam.emamPreventList.Count + this.distItemList[i].emam.emamMasjedPreventList.Count
               < this.distItemList[i + 1].emam.emamPreventList.Count + this.distItemList[i + 1].emam.emamMasjedPreventList.Count) {
@@ -221,7 +220,7 @@ namespace Mosques {
             this.distItemList[i] = this.distItemList[i + 1];
             this.distItemList[i + 1] = temp;
 
-            flag = true;
+            swapped = true;
           }
         }
       }
@@ -229,16 +228,16 @@ namespace Mosques {
 
     private void SortFixedEmamListByFixPriority_ReverseOrder() {
       int i;
-      bool flag = true;
-      while (flag) {
-        flag = false;
+      bool swapped = true;
+      while (swapped) {
+        swapped = false;
         for (i = 0; i < this.fixedEmamListByWeek.Count - 1; i++) {
           if (this.fixedEmamListByWeek[i].fixPriority < this.fixedEmamListByWeek[i + 1].fixPriority) {
             Emam temp = this.fixedEmamListByWeek[i];
             this.fixedEmamListByWeek[i] = this.fixedEmamListByWeek[i + 1];
             this.fixedEmamListByWeek[i + 1] = temp;
 
-            flag = true;
+            swapped = true;
           }
         }
       }
@@ -251,17 +250,17 @@ namespace Mosques {
 
 
       int i;
-      bool flag = true;
-      DistItem dummy;
-      while (flag) {
-        flag = false;
+      bool swapped = true;
+      DistItem temp;
+      while (swapped) {
+        swapped = false;
         for (i = 0; i < pList.Count - 1; i++) {
           if (pList[i].numOfEmpty < pList[i + 1].numOfEmpty) {
-            dummy = pList[i];
+            temp = pList[i];
             pList[i] = pList[i + 1];
-            pList[i + 1] = dummy;
+            pList[i + 1] = temp;
 
-            flag = true;
+            swapped = true;
           }
         }
       }
@@ -274,17 +273,17 @@ namespace Mosques {
 
 
       int i;
-      bool flag = true;
-      DistItem dummy;
-      while (flag) {
-        flag = false;
+      bool swapped = true;
+      DistItem temp;
+      while (swapped) {
+        swapped = false;
         for (i = 0; i < pList.Count - 1; i++) {
           if (pList[i].numOfEmpty > pList[i + 1].numOfEmpty) {
-            dummy = pList[i];
+            temp = pList[i];
             pList[i] = pList[i + 1];
-            pList[i + 1] = dummy;
+            pList[i + 1] = temp;
 
-            flag = true;
+            swapped = true;
           }
         }
       }
@@ -296,39 +295,39 @@ namespace Mosques {
     /// WeeksNum 4 gives numOfEmpty 2.
     /// </summary>
     private void CalcNumOfEmpty(DistItem pItem) {
-      byte num = 0;
+      byte count = 0;
       if (pItem.masjedIDInW1 == 0 || pItem.masjedIDInW1 == Msajed.PREVENT_DIST_MSAJED_ID) {
-        num++;
+        count++;
       }
       if (pItem.masjedIDInW2 == 0 || pItem.masjedIDInW2 == Msajed.PREVENT_DIST_MSAJED_ID) {
-        num++;
+        count++;
       }
       if (pItem.masjedIDInW3 == 0 || pItem.masjedIDInW3 == Msajed.PREVENT_DIST_MSAJED_ID) {
-        num++;
+        count++;
       }
       if (pItem.masjedIDInW4 == 0 || pItem.masjedIDInW4 == Msajed.PREVENT_DIST_MSAJED_ID) {
-        num++;
+        count++;
       }
       if (this.WeeksNum == 5) {
         if (pItem.masjedIDInW5 == 0 || pItem.masjedIDInW5 == Msajed.PREVENT_DIST_MSAJED_ID) {
-          num++;
+          count++;
         }
       }
-      pItem.numOfEmpty = num;      
+      pItem.numOfEmpty = count;      
     }
 
     private void SortDistItemListByEmamID() {
       int i;
-      bool flag = true;
-      while (flag) {
-        flag = false;
+      bool swapped = true;
+      while (swapped) {
+        swapped = false;
         for (i = 0; i < this.distItemList.Count - 1; i++) {
           if (this.distItemList[i].emamID > this.distItemList[i + 1].emamID) {
             DistItem temp = this.distItemList[i];
             this.distItemList[i] = this.distItemList[i + 1];
             this.distItemList[i + 1] = temp;
 
-            flag = true;
+            swapped = true;
           }
         }
       }
@@ -540,13 +539,13 @@ namespace Mosques {
       if (itemListTwo.Count != 0 && itemListZero.Count != 0) {
         int i;
         DistItem item0;
-        bool c;
+        bool found;
         int week, msajedIDInDistItem1, msajedIDInDistItem0;
         foreach (DistItem item1 in itemListTwo) {
           for (i = itemListZero.Count - 1; i >= 0; i--) {
             item0 = itemListZero[i];
               if (item1.emam.mhfdID == item0.emam.mhfdID && item1.emam.mntkID == item0.emam.mntkID && item1.emam.fea_e == item0.emam.fea_e){
-                c = false;
+                found = false;
                 for (week = 1; week <= this.WeeksNum; week++) {
                   msajedIDInDistItem1 = item1.GetMsajedIDByWeek(week);
                   // The receiving cell must be 0 or negative but not the prevent value. An
@@ -559,12 +558,12 @@ namespace Mosques {
                       item1.SetMsajedValueByWeek(msajedIDInDistItem0, week);
                       item0.SetMsajedValueByWeek(msajedIDInDistItem1, week);
                       itemListZero.RemoveAt(i);
-                      c = true;
+                      found = true;
                       break;
                     }
                   }
                 }
-                if (c == true) {
+                if (found == true) {
                   break;
                 }
               }
@@ -772,24 +771,24 @@ namespace Mosques {
       // The list is sorted ascending but scanned from the end, so here too rows with the most
       // empty weeks are tried first.
       this.SortItemListByNumOfEmpty_Asc(itemListWithEmpty);
-      bool flag;
+      bool distributed;
       for (int i = 0; i < availMsajedList.Count; i++) {
         Msajed msajed = availMsajedList[i];
-        flag = false;
+        distributed = false;
         for (int j = itemListWithEmpty.Count - 1; j >= 0; j--) {
           DistItem item = itemListWithEmpty[j];
           Emam emam = item.emam;
           if (this.CanPutEmamInMsajed_Horizontally_EmamMsajedPrevent(emam, msajed, pWeek) == true) {
             this.PutMsajedIDInDistItem_Week(item, pWeek, msajed.id_m);
             itemListWithEmpty.RemoveAt(j);
-            flag = true;
+            distributed = true;
             break;
           }
         }
         // Fallback when no row passes both checks: a row that already holds this mosque may take
         // it again, as long as the mosque is not barred for him this week. hasRepeat flags that
         // row.
-        if (flag == false) {
+        if (distributed == false) {
           for (int j = itemListWithEmpty.Count - 1; j >= 0; j--) {
             DistItem item = itemListWithEmpty[j];
             Emam emam = item.emam;
@@ -824,17 +823,17 @@ namespace Mosques {
           list.RemoveAt(i);
         }
         else {
-          bool flag = false;
+          bool found = false;
           int msajedID;
           for (int j = idList.Count - 1; j >= 0; j--) {
             msajedID = idList[j];
             if (msajedID == msajed.id_m) {
               idList.RemoveAt(j);
-              flag = true;
+              found = true;
               break;
             }
           }
-          if (flag == true) {
+          if (found == true) {
             list.RemoveAt(i);
           }
         }        
@@ -853,7 +852,7 @@ namespace Mosques {
         return;
       }
 
-      bool flag = false;
+      bool swapped = false;
       for (int i = 0; i < this.distItemList.Count; i++) {
         DistItem item = this.distItemList[i];
         byte spacePos = 0;
@@ -863,11 +862,11 @@ namespace Mosques {
 
           this.RemoveSpaceFromItem(item, spacePos);
 
-          flag = true;
+          swapped = true;
         }
       }
 
-      if (flag == true) {
+      if (swapped == true) {
         this.HandleSpacesInSingleDistItems(pCallNumm + 1);
       }
     }
@@ -896,9 +895,9 @@ namespace Mosques {
                   //-------------------------- Week 1 -----------------------
                   if (item.emam.emamPreventList.Count == 0 && item.emam.emamMasjedPreventList.Count == 0 && item.emam.emamMasjedFixList.Count == 0 &&
                       item.m1Mohafada == pItem.m1Mohafada && item.m1Mnateka == pItem.m1Mnateka && item.m1Fea == pItem.m1Fea) {
-                    int dummy = pItem.masjedIDInW1;
+                    int temp = pItem.masjedIDInW1;
                     pItem.masjedIDInW1 = item.masjedIDInW1;
-                    item.masjedIDInW1 = dummy;
+                    item.masjedIDInW1 = temp;
                     return;
                   }
 
@@ -907,9 +906,9 @@ namespace Mosques {
                   //--------------------------- Week2 ---------------------
                   if (item.emam.emamPreventList.Count == 0 && item.emam.emamMasjedPreventList.Count == 0 && item.emam.emamMasjedFixList.Count == 0 &&
                       item.m2Mohafada == pItem.m2Mohafada && item.m2Mnateka == pItem.m2Mnateka && item.m2Fea == pItem.m2Fea) {
-                    int dummy = pItem.masjedIDInW2;
+                    int temp = pItem.masjedIDInW2;
                     pItem.masjedIDInW2 = item.masjedIDInW2;
-                    item.masjedIDInW2 = dummy;
+                    item.masjedIDInW2 = temp;
                     return;
                   }
 
@@ -918,9 +917,9 @@ namespace Mosques {
                   // ----------------------------- week 3 --------------------------
                   if (item.emam.emamPreventList.Count == 0 && item.emam.emamMasjedPreventList.Count == 0 && item.emam.emamMasjedFixList.Count == 0 &&
                       item.m3Mohafada == pItem.m3Mohafada && item.m3Mnateka == pItem.m3Mnateka && item.m3Fea == pItem.m3Fea) {
-                    int dummy = pItem.masjedIDInW3;
+                    int temp = pItem.masjedIDInW3;
                     pItem.masjedIDInW3 = item.masjedIDInW3;
-                    item.masjedIDInW3 = dummy;
+                    item.masjedIDInW3 = temp;
                     return;
                   }
 
@@ -929,9 +928,9 @@ namespace Mosques {
                   // ----------------------------- week 4 --------------------------
                   if (item.emam.emamPreventList.Count == 0 && item.emam.emamMasjedPreventList.Count == 0 && item.emam.emamMasjedFixList.Count == 0 &&
                       item.m4Mohafada == pItem.m4Mohafada && item.m4Mnateka == pItem.m4Mnateka && item.m4Fea == pItem.m4Fea) {
-                    int dummy = pItem.masjedIDInW4;
+                    int temp = pItem.masjedIDInW4;
                     pItem.masjedIDInW4 = item.masjedIDInW4;
-                    item.masjedIDInW4 = dummy;
+                    item.masjedIDInW4 = temp;
                     return;
                   }
 
@@ -940,9 +939,9 @@ namespace Mosques {
                   // ----------------------------- week 5 --------------------------
                   if (item.emam.emamPreventList.Count == 0 && item.emam.emamMasjedPreventList.Count == 0 && item.emam.emamMasjedFixList.Count == 0 &&
                       item.m5Mohafada == pItem.m5Mohafada && item.m5Mnateka == pItem.m5Mnateka && item.m5Fea == pItem.m5Fea) {
-                    int dummy = pItem.masjedIDInW5;
+                    int temp = pItem.masjedIDInW5;
                     pItem.masjedIDInW5 = item.masjedIDInW5;
-                    item.masjedIDInW5 = dummy;
+                    item.masjedIDInW5 = temp;
                     return;
                   }
 
@@ -994,7 +993,7 @@ namespace Mosques {
     /// </summary>
     private void GetSpacePosFromDistItem(DistItem pItem, out byte pSpaceNum, out byte pSpacePos) {
       byte spaceNum = 0;
-      byte spacePos = 0; ;
+      byte spacePos = 0;
       if (pItem.masjedIDInW1 == 0) {
         spaceNum ++;
         spacePos = 1;
@@ -1079,8 +1078,8 @@ namespace Mosques {
         }
         // Candidates arrive already ranked by region and grade score when either restriction flag
         // is on, so the first candidate that is free in this column is the best-scoring one.
-        List<Msajed> list4 = this.GetMsajedListForNormalEmam(emam, week);
-        if (list4.Count == 0) {
+        List<Msajed> msajedList = this.GetMsajedListForNormalEmam(emam, week);
+        if (msajedList.Count == 0) {
           // A cell with no candidate stays 0 and the walk moves on. TryReDistributeForEmpty later
           // tries to fill these cells from the mosques left unused in that week.
           this.PutMsajedIDInDistItem_Week(distItem, week, 0);
@@ -1093,7 +1092,7 @@ namespace Mosques {
           return true;
         }
 
-        foreach (Msajed msajed in list4) {          
+        foreach (Msajed msajed in msajedList) {          
           // A mosque may appear only once per week column across all rows. The row check already
           // ran inside GetMsajedListForNormalEmam.
           if (this.IsMsajedValidInWeek_Vertically(msajed.id_m, week) == true) {            
@@ -1272,8 +1271,7 @@ namespace Mosques {
       foreach (Msajed msajed in this.msajedList) {        
         if (this.CanPutEmamInMsajed_Horizontally_EmamMsajedPrevent(pEmam, msajed, pWeek) == true) {
           if (this.IsRestrictMohafadat == true || this.IsRestrictFea == true) {
-            byte pVal = this.GetMohafada_Fea_Value_For_Msajed(msajed, pEmam);
-            msajed.Mohafada_Fea_Value = pVal;
+            msajed.Mohafada_Fea_Value = this.GetMohafada_Fea_Value_For_Msajed(msajed, pEmam);
             list.Add(msajed);
           }
           else {
@@ -1314,42 +1312,42 @@ namespace Mosques {
     /// matching, 10+20+10 = 40, which fits in a byte.
     /// </summary>
     private byte GetMohafada_Fea_Value_For_Msajed(Msajed pMsajed, Emam pEmam) {
-      byte pVal = 0;
+      byte value = 0;
 
       if (this.IsRestrictMohafadat == true) {
         if (pMsajed.mhfdID == pEmam.mhfdID) {
-          pVal = (byte)(pVal + 10);
+          value += 10;
         }        
         if (pMsajed.mntkID == pEmam.mntkID) {
-          pVal = (byte)(pVal + 20);
+          value += 20;
         }
       }
       if (this.IsRestrictFea == true) {
         if (pMsajed.fea_m == pEmam.fea_e) {
-          pVal = (byte)(pVal + 10);
+          value += 10;
         }
         else if (pMsajed.fea_m < pEmam.fea_e) {
-          pVal = (byte)(pVal + 5);
+          value += 5;
         }
       }
 
-      return pVal;
+      return value;
     }
 
     /// <summary>
     /// Drops mosques already used in weeks 1–4 of this row and stops after four removals, since at
     /// most four can match.
     /// </summary>
-    private void FilterMsajedListBasedOnPrevWeeks(List<Msajed> list4, DistItem item) {
-      byte num = 0;
+    private void FilterMsajedListBasedOnPrevWeeks(List<Msajed> pMsajedList, DistItem item) {
+      byte count = 0;
       int i;
-      for (i = list4.Count - 1; i >= 0; i--) {
-        Msajed msajed = list4[i];
+      for (i = pMsajedList.Count - 1; i >= 0; i--) {
+        Msajed msajed = pMsajedList[i];
         if (msajed.id_m == item.masjedIDInW1 || msajed.id_m == item.masjedIDInW2 || msajed.id_m == item.masjedIDInW3 || msajed.id_m == item.masjedIDInW4) {
-          list4.RemoveAt(i);
+          pMsajedList.RemoveAt(i);
           
-          num++;
-          if (num == 4) {
+          count++;
+          if (count == 4) {
             break;
           }
         }
