@@ -1543,8 +1543,7 @@ namespace Mosques
                         int nexRowIndex = 0;
                         int nextWeek = 0;
                         GetNextValue(rowIndex, week, ref nexRowIndex, ref nextWeek);
-                        var ret = this.TryDistribute(nexRowIndex, nextWeek);
-                        return ret;
+                        return this.TryDistribute(nexRowIndex, nextWeek);
                     }
                     return true;
                 }
@@ -1559,8 +1558,7 @@ namespace Mosques
                         int nexRowIndex = 0;
                         int nextWeek = 0;
                         GetNextValue(rowIndex, week, ref nexRowIndex, ref nextWeek);
-                        var ret = this.TryDistribute(nexRowIndex, nextWeek);
-                        return ret;
+                        return this.TryDistribute(nexRowIndex, nextWeek);
                     }
                     return true;
                 }
@@ -1600,8 +1598,7 @@ namespace Mosques
                 int nexRowIndex = 0;
                 int nextWeek = 0;
                 GetNextValue(rowIndex, week, ref nexRowIndex, ref nextWeek);
-                var ret = this.TryDistribute(nexRowIndex, nextWeek);
-                return ret;
+                return this.TryDistribute(nexRowIndex, nextWeek);
             }
             return true;
         }
@@ -1781,20 +1778,20 @@ namespace Mosques
         /// Removes from the list places already in weeks 1 to 4 of the row, stopping after four
         /// removals.
         /// </summary>
-        private void FilterMsajedListBasedOnPrevWeeks(List<Msajed> list4, DistItem item)
+        private void FilterMsajedListBasedOnPrevWeeks(List<Msajed> pMsajedList, DistItem item)
         {
-            byte added = 0;
-            for (var i = list4.Count - 1; i >= 0; i--)
+            byte removed = 0;
+            for (var i = pMsajedList.Count - 1; i >= 0; i--)
             {
-                var ms = list4[i];
+                var ms = pMsajedList[i];
                 if (ms.id_m == item.masjedIDInW1 ||
                     ms.id_m == item.masjedIDInW2 ||
                     ms.id_m == item.masjedIDInW3 ||
                     ms.id_m == item.masjedIDInW4)
                 {
-                    list4.RemoveAt(i);
-                    added++;
-                    if (added == 4)
+                    pMsajedList.RemoveAt(i);
+                    removed++;
+                    if (removed == 4)
                     {
                         break;
                     }
