@@ -54,14 +54,14 @@ namespace Mosques
 
                     if (em.IsEmamPreventedInTime(Month, i) == false)
                     {
-                        List<Msajed> list4 = GetMsajedListForNormalEmam(em, i);
+                        List<Msajed> msajedList = GetMsajedListForNormalEmam(em, i);
 
                         // A slot is pre-assigned only when the preacher has just one or two
                         // candidates. The first candidate is used, so a tight availability list is
                         // not lost to the search.
-                        if (list4.Count == 1 || list4.Count == 2)
+                        if (msajedList.Count == 1 || msajedList.Count == 2)
                         {
-                            PutMsajedIDInDistItem_Week(em.distItem, i, list4[0].id_m);
+                            PutMsajedIDInDistItem_Week(em.distItem, i, msajedList[0].id_m);
                         }
                     }
                 }
@@ -1634,8 +1634,7 @@ namespace Mosques
 
                         this.GetNextValue(rowIndex, week, ref nextRowIndex, ref nextWeek);
 
-                        bool YesItsOK2 = this.TryDistribute(nextRowIndex, nextWeek);
-                        return YesItsOK2;
+                        return this.TryDistribute(nextRowIndex, nextWeek);
                     }
                     else
                     {
@@ -1657,8 +1656,7 @@ namespace Mosques
 
                         this.GetNextValue(rowIndex, week, ref nextRowIndex, ref nextWeek);
 
-                        bool YesItsOK2 = this.TryDistribute(nextRowIndex, nextWeek);
-                        return YesItsOK2;
+                        return this.TryDistribute(nextRowIndex, nextWeek);
                     }
                     else
                     {
@@ -1707,8 +1705,7 @@ namespace Mosques
 
                 this.GetNextValue(rowIndex, week, ref nextRowIndex, ref nextWeek);
 
-                bool YesItsOK2 = this.TryDistribute(nextRowIndex, nextWeek);
-                return YesItsOK2;
+                return this.TryDistribute(nextRowIndex, nextWeek);
             }
             else
             {
@@ -1881,18 +1878,18 @@ namespace Mosques
         /// This removes places already held in weeks 1 to 4 from the list, stopping after four
         /// removals. Week 5 is not checked.
         /// </summary>
-        private void FilterMsajedListBasedOnPrevWeeks(List<Msajed> list4, DistItem item)
+        private void FilterMsajedListBasedOnPrevWeeks(List<Msajed> pMsajedList, DistItem item)
         {
             Byte count = 0;
-            for (int j = list4.Count - 1; j >= 0; j--)
+            for (int j = pMsajedList.Count - 1; j >= 0; j--)
             {
-                Msajed msj = list4[j];
+                Msajed msj = pMsajedList[j];
                 if (msj.id_m == item.masjedIDInW1 ||
                     msj.id_m == item.masjedIDInW2 ||
                     msj.id_m == item.masjedIDInW3 ||
                     msj.id_m == item.masjedIDInW4)
                 {
-                    list4.RemoveAt(j);
+                    pMsajedList.RemoveAt(j);
 
                     count++;
                     if(count == 4)
