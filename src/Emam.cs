@@ -484,7 +484,7 @@ namespace Mosques
             }
         }
 
-        public void Fill_EilteredEmamMasjedPreventList(int pMonth, int pCurrentWeek)
+        public void Fill_FilteredEmamMasjedPreventList(int pMonth, int pCurrentWeek)
         {
             filteredEmamMasjedPreventList = new List<EmamMasjedPrevent>();
             foreach (EmamMasjedPrevent emamMasjedPrevent in emamMasjedPreventList)

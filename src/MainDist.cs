@@ -129,7 +129,7 @@ namespace Mosques
             List<Emam> res = new List<Emam>();
             foreach (Emam em in preventedEmamList)
             {
-                em.Fill_EilteredEmamMasjedPreventList(Month, pWeek);
+                em.Fill_FilteredEmamMasjedPreventList(Month, pWeek);
                 if (em.filteredEmamMasjedPreventList.Count != 0)
                 {
                     res.Add(em);

@@ -86,13 +86,13 @@ namespace Mosques {
     }
 
     /// <summary>
-    /// Keeps only Emams with a mosque ban that applies to pWeek. Fill_EilteredEmamMasjedPreventList
+    /// Keeps only Emams with a mosque ban that applies to pWeek. Fill_FilteredEmamMasjedPreventList
     /// rewrites each Emam's filtered list for that week.
     /// </summary>
     private List<Emam> FilterPreventedEmamListByWeek(int pWeek) {
       List<Emam> emamListByWeek = new List<Emam>();
       foreach (Emam emam in this.preventedEmamList) {
-        emam.Fill_EilteredEmamMasjedPreventList(Month, pWeek);
+        emam.Fill_FilteredEmamMasjedPreventList(Month, pWeek);
         if (emam.filteredEmamMasjedPreventList.Count != 0) {
           emamListByWeek.Add(emam);
         }

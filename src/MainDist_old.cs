@@ -100,7 +100,7 @@ namespace Mosques
 
             foreach (Emam em in preventedEmamList)
             {
-                em.Fill_EilteredEmamMasjedPreventList(Month, pWeek);
+                em.Fill_FilteredEmamMasjedPreventList(Month, pWeek);
                 if (em.filteredEmamMasjedPreventList.Count != 0)
                 {
                     Result.Add(em);
